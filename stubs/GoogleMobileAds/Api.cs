@@ -75,9 +75,17 @@ namespace GoogleMobileAds.Api
             });
         }
 
-        protected void Opening()
+        /// <summary>Opens a loaded ad, which is used up by it; false when none is loaded.</summary>
+        protected bool Open(string what)
         {
+            if (!loaded)
+            {
+                return false;
+            }
+            loaded = false;
+            Debug.Log("[ADS] " + what);
             OnAdOpening?.Invoke(this, EventArgs.Empty);
+            return true;
         }
 
         protected void Closed()
@@ -113,14 +121,10 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            if (!loaded)
+            if (Open("interstitial shown"))
             {
-                return;
+                Closed();
             }
-            loaded = false;
-            Debug.Log("[ADS] interstitial shown");
-            Opening();
-            Closed();
         }
     }
 
@@ -142,16 +146,12 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            if (!loaded)
+            if (Open("rewarded video watched to its end"))
             {
-                return;
+                OnAdStarted?.Invoke(this, EventArgs.Empty);
+                OnAdRewarded?.Invoke(this, new Reward());
+                Closed();
             }
-            loaded = false;
-            Debug.Log("[ADS] rewarded video watched to its end");
-            Opening();
-            OnAdStarted?.Invoke(this, EventArgs.Empty);
-            OnAdRewarded?.Invoke(this, new Reward());
-            Closed();
         }
     }
 
