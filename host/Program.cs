@@ -109,8 +109,9 @@ static class Program
             + tiles.Count(t => t.IsPainted) + " of " + tiles.Count(t => t.IsOpen));
         if (tiles.Length > 0)
         {
-            int Column(Vector3 at) => (int)Math.Round(at.x - tiles.Min(t => t.transform.position.x));
-            int Row(Vector3 at) => (int)Math.Round(at.y - tiles.Min(t => t.transform.position.y));
+            float left = tiles.Min(t => t.transform.position.x), bottom = tiles.Min(t => t.transform.position.y);
+            int Column(Vector3 at) => (int)Math.Round(at.x - left);
+            int Row(Vector3 at) => (int)Math.Round(at.y - bottom);
             int width = tiles.Max(t => Column(t.transform.position)) + 1;
             for (int row = tiles.Max(t => Row(t.transform.position)); row >= 0; row--)
             {

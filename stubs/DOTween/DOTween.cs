@@ -87,13 +87,6 @@ namespace DG.Tweening
         }
     }
 
-    public class Tweener : Tween
-    {
-        internal Tweener(float duration, Func<Action<float>> begin) : base(duration, begin)
-        {
-        }
-    }
-
     /// <summary>Plays its steps one after another; a joined tween plays with the step before it.</summary>
     public sealed class Sequence : Tween
     {
@@ -152,27 +145,27 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
+        public static Tween DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Play(new Tweener(duration, () =>
+            return DOTween.Play(new Tween(duration, () =>
             {
                 Vector3 from = target.position;
                 return t => target.position = from + (endValue - from) * t;
             }));
         }
 
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Play(new Tweener(duration, () =>
+            return DOTween.Play(new Tween(duration, () =>
             {
                 Vector3 from = target.localScale;
                 return t => target.localScale = from + (endValue - from) * t;
             }));
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
+        public static Tween DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return DOTween.Play(new Tweener(duration, () =>
+            return DOTween.Play(new Tween(duration, () =>
             {
                 float from = target.localPosition.y;
                 return t => target.localPosition.y = from + (endValue - from) * t;
