@@ -18,9 +18,10 @@ public class TileScript : MonoBehaviour
     /// <param name="isOpen">이동 가능한 타일인지?</param>
     public void Init(bool isOpen)
     {
-        // The painted flag is reset after colouring, so re-initialising a tile makes it paintable
-        // again.
+        // The painted flag is reset and the sprite shown again after colouring, so re-initialising
+        // a tile makes it paintable again.
         ToggleOpen(isOpen);
+        sprite.enabled = true;
         IsPainted = false;
     }
 
@@ -63,6 +64,8 @@ public class TileScript : MonoBehaviour
         else
         {
             sprite.color = Singleton<DataManager>.Instance.globalData.colorTile;
+            sprite.enabled = true;
+            IsPainted = false;
         }
     }
 
