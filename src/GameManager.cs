@@ -99,24 +99,26 @@ public class GameManager : MonoBehaviour
     private void RestoreStageByUserInfo()
     {
         currentStageInfo = stageData.listStages[userInfo.stage - 1];
-        // The image index is the level's offset from the stage's first level ID, floored at 0.
+        // The image index is the level's offset from the stage's first level ID, floored at 0. A
+        // level below the stage's first (saved when the previous stage was cleared) moves up to it.
         currentImageIndex = userInfo.level - currentStageInfo.levelIDs[0];
         if (currentImageIndex < 0)
         {
             currentImageIndex = 0;
+            userInfo.level = currentStageInfo.levelIDs[0];
         }
         
         InitStage();
     }
 
     /// <summary>
-    /// Always jumps to the stage's first level and image 0, but does not save.
+    /// Always jumps to the stage's first level and image 0, and saves the stage and level.
     /// </summary>
     private void SetCurrentStage(int stage)
     {
         userInfo.stage = stage;
         currentStageInfo = stageData.listStages[userInfo.stage - 1];
-        userInfo.level = currentStageInfo.levelIDs[0];
+        UpdateLevel(currentStageInfo.levelIDs[0]);
         currentImageIndex = 0;
         InitStage();
     }

@@ -18,7 +18,11 @@ public class StageTests
         Assert.Contains("at (0.00, 0.00, 0.00) scale (2.50, 2.50, 1.00)", cleared);
         Assert.Contains("LEVEL 5\n", screens[20]);
         Assert.Contains("picture: blocks 0-8, covered: 1 2 3 4 5 6 7 8; at (35.00, -35.00, 0.10) scale (5.00, 5.00, 5.00)", screens[20]);
-        Assert.Equal(2, session.Saved().stage);
+        Assert.Equal((2, 5), session.Saved());
+
+        var closedBeforeTheTap = new Session();
+        closedBeforeTheTap.Seed(2, 4);
+        Assert.Contains("LEVEL 5\n", closedBeforeTheTap.Play()[0]);
     }
 
     [Fact]
