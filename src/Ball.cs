@@ -47,8 +47,7 @@ public class Ball : MonoBehaviour
     }
 
     /// <summary>
-    /// The per-frame step roughly doubles, so with the default values the ball reaches maxSpeed
-    /// within a few frames.
+    /// The per-frame step grows by accelerationRate each second, up to maxSpeed.
     /// </summary>
     IEnumerator AccelerationMovement(TileScript destination, TileManager.DIRECTION direction, System.Action OnMoveFinished)
     {
@@ -69,9 +68,8 @@ public class Ball : MonoBehaviour
         while (remainDistance > 0)
         {
             yield return null;
-            // Adds currentSpeed to itself as well as the acceleration: from 1 with a 0.016 s frame
-            // it goes 1, 2.16, 4.48, and so on.
-            currentSpeed += currentSpeed + (accelerationRate * Time.deltaTime);
+            // From 1 with a 0.016 s frame it goes 1.16, 1.32, 1.48, and so on.
+            currentSpeed += (accelerationRate * Time.deltaTime);
 
             if (currentSpeed > maxSpeed)
             {

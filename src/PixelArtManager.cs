@@ -163,7 +163,7 @@ public class PixelArtManager : MonoBehaviour
             yield return null;
 
             //gather speed
-            currentSpeed += (currentSpeed) + accelerationRate * Time.deltaTime;
+            currentSpeed += accelerationRate * Time.deltaTime;
             if (currentSpeed > maxSpeed)
             {
                 currentSpeed = maxSpeed;
