@@ -363,7 +363,7 @@ public class GameManager : MonoBehaviour
         
         // 입력 방향에 따른 처리
         TileManager.DIRECTION direction = GetDirection(inputVector);
-        TileScript destination = tileManager.GetTileInDirection(direction); 
+        TileScript destination = ball.IsMoving ? null : tileManager.GetTileInDirection(direction); 
         
         if (destination != null &&
             ball.IsMoving == false)
