@@ -43,11 +43,11 @@ public class TileScript : MonoBehaviour
         IsOpen = isOpen;
         if (isOpen)
         {
-            sprite.color = Singleton<DataManager>.Instance.globalData.colorTile;
+            sprite.color = DataManager.Instance.globalData.colorTile;
         }
         else
         {
-            sprite.color = Singleton<DataManager>.Instance.globalData.colorObstacle;
+            sprite.color = DataManager.Instance.globalData.colorObstacle;
         }
     }
 
@@ -63,7 +63,7 @@ public class TileScript : MonoBehaviour
         }
         else
         {
-            sprite.color = Singleton<DataManager>.Instance.globalData.colorTile;
+            sprite.color = DataManager.Instance.globalData.colorTile;
             sprite.enabled = true;
             IsPainted = false;
         }
