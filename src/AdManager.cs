@@ -168,7 +168,7 @@ public class AdManager : Singleton<AdManager>
             return false;
         }
 
-        return mediation.IsRewardVidoeReady();
+        return mediation.IsRewardVideoReady();
     }
 
     /// <summary>
@@ -259,7 +259,7 @@ public class AdManager : Singleton<AdManager>
         {
             // The result is passed on after 0.1 s through a coroutine on this object, then the
             // callback is cleared so it fires once.
-            StartCoroutine(dealyedNotify(() =>
+            StartCoroutine(DelayedNotify(() =>
             {
                 OnRewardVideoResult(result);
                 OnRewardVideoResult = null;
@@ -267,7 +267,7 @@ public class AdManager : Singleton<AdManager>
         }
     }
 
-    IEnumerator dealyedNotify(Action OnFinished)
+    IEnumerator DelayedNotify(Action OnFinished)
     {
         yield return new WaitForSeconds(0.1f);
 

@@ -97,11 +97,11 @@ public class PixelArtManager : MonoBehaviour
         // The 0.1 depth is kept by MoveImageByIndex, which moves only in x and y.
         transform.localPosition = GetPositionByIndex(index) + new Vector3(0,0,0.1f);
         
-        HidePixelGrateThanIndex(index);
+        HidePixelGreaterThanIndex(index);
     }
 
     //넘어온 인덱스보다 큰 인덱스는 큐브 숨기기.
-    public void HidePixelGrateThanIndex(int index)
+    public void HidePixelGreaterThanIndex(int index)
     {
         for (var i = 0; i < listPixels.Count; i++)
         {

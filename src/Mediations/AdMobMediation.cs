@@ -218,7 +218,7 @@ namespace Mediations
 			this.adRewardVideo.Show();
 		}
 
-		public override bool IsRewardVidoeReady()
+		public override bool IsRewardVideoReady()
 		{
 			if (this.adRewardVideo == null)
 				return false;

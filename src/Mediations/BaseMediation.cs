@@ -213,7 +213,7 @@ namespace Mediations
 
 		/// <summary> 보상형 동영상 광고가 재생 가능한 상태인지 확인 </summary>
 		/// <returns></returns> 
-		public virtual bool IsRewardVidoeReady()
+		public virtual bool IsRewardVideoReady()
 		{
 			// False by default, so a mediation without reward support never reports a video as
 			// showable.
