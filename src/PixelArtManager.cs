@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
@@ -55,12 +56,12 @@ public class PixelArtManager : MonoBehaviour
         float yOrigin = 0.5f + currentStageInfo.texture.height * -0.5f;
         Debug.Log("xOrigin : " + xOrigin);
 
-        int customWidth = (int)currentStageInfo.pixelCount;//한줄에 나누어 질수.
+        int pixelsPerBlock = (int)currentStageInfo.pixelCount;//한줄에 나누어 질수.
 
-        int allIndexCount = currentStageInfo.gridType == GridType.GRID_2X2 ? 2 : 3;//가로세로 이미지 갯수
+        int blocksPerSide = currentStageInfo.gridType == GridType.GRID_2X2 ? 2 : 3;//가로세로 이미지 갯수
         
-        int setPosInCachedIndex = 0;
-        int duplicateWidthIndex = 0;
+        int blockColumn = 0;
+        int blockRow = 0;
         for (int y = 0; y < currentStageInfo.texture.height; ++y)
         {
             for (int x = 0; x < currentStageInfo.texture.width; ++x)
@@ -78,13 +79,13 @@ public class PixelArtManager : MonoBehaviour
                 
                 //읽은 픽셀은 순서대로 보여준다.  2 x 2 -> 50 / 2 = 25, 3 x 3 -> { 50 / 3 = 16, 2 / 3 = 0.0, X -> 50 - 3 * 16(2) }
                 //위아래를 바꿔서.
-                setPosInCachedIndex = x / customWidth;
+                blockColumn = x / pixelsPerBlock;
                 // Texture rows count from the bottom, so the row is flipped to make index 0 the
                 // top-left block. Example: 2x2, 50x50 texture, pixelCount 25, pixel x 30, y 10 →
                 // column 1, row (49-10)/25 = 1, index 1 + 1*2 = 3. Indexes stay within 0..3 or
                 // 0..8 only when each texture side is at most grid count × pixelCount.
-                duplicateWidthIndex = (currentStageInfo.texture.height - 1 - y) / customWidth;
-                pixel.GetComponent<Pixel>().Init(setPosInCachedIndex + duplicateWidthIndex * allIndexCount);
+                blockRow = (currentStageInfo.texture.height - 1 - y) / pixelsPerBlock;
+                pixel.GetComponent<Pixel>().Init(blockColumn + blockRow * blocksPerSide);
                 listPixels.Add(pixel.GetComponent<Pixel>());
             }
         }
@@ -139,7 +140,7 @@ public class PixelArtManager : MonoBehaviour
 
     public void MoveImageByIndex(int index, Action OnFinished)
     {
-        StartCoroutine(movement(index, OnFinished));
+        StartCoroutine(AccelerationMovement(index, OnFinished));
     }
     
     /// <summary>
@@ -147,7 +148,7 @@ public class PixelArtManager : MonoBehaviour
     /// last step therefore lands exactly on the goal and the loop ends at zero. If the object is
     /// already at the goal, the loop does not run.
     /// </summary>
-    private IEnumerator<object> movement(int index, Action OnFinished)
+    private IEnumerator AccelerationMovement(int index, Action OnFinished)
     {
         Vector3 goalPos = GetPositionByIndex(index);
         // Distance ignores z, matching the direction whose z is zeroed below.
@@ -187,11 +188,11 @@ public class PixelArtManager : MonoBehaviour
     {
         // This is 5 divided by the grid count (5/2 = 2.5, 5/3 ≈ 1.67). The whole picture ends at
         // the size one block had at scale 5.
-        float zReScale = 2.5f;
+        float clearScale = 2.5f;
         //지워진 걸 처리하는 거. 
         if (currentStageInfo.gridType == GridType.GRID_3X3)
         {
-            zReScale = 1.67f;
+            clearScale = 1.67f;
         }
 
         float duration = 0.7f;
@@ -201,7 +202,7 @@ public class PixelArtManager : MonoBehaviour
         // localPosition.
         Sequence s = DOTween.Sequence();
         s.Append(transform.DOMove(Vector3.zero,duration));
-        s.Join(transform.DOScale(new Vector3(zReScale, zReScale,1f), duration));
+        s.Join(transform.DOScale(new Vector3(clearScale, clearScale,1f), duration));
         s.AppendInterval(0.5f);
         s.AppendCallback(() =>
         {
