@@ -53,15 +53,15 @@ public class Ball : MonoBehaviour
     {
         isMoving = true;
         
-        float remainDistance = Vector2.Distance((Vector2)currentTile.transform.localPosition,
-            (Vector2)destination.transform.localPosition);
+        float remainDistance = Vector2.Distance(currentTile.transform.localPosition,
+            destination.transform.localPosition);
 
         // 이동해야하는 방향
         Vector3 v3Direction = destination.transform.localPosition - currentTile.transform.localPosition;
         v3Direction.z = 0;
         v3Direction.Normalize();
 
-        Debug.LogFormat("{0} : {1}", direction.ToString(), v3Direction);
+        Debug.LogFormat("{0} : {1}", direction, v3Direction);
         
         float currentSpeed = initialSpeed;
 
@@ -69,7 +69,7 @@ public class Ball : MonoBehaviour
         {
             yield return null;
             // From 1 with a 0.016 s frame it goes 1.16, 1.32, 1.48, and so on.
-            currentSpeed += (accelerationRate * Time.deltaTime);
+            currentSpeed += accelerationRate * Time.deltaTime;
 
             if (currentSpeed > maxSpeed)
             {

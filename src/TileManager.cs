@@ -39,33 +39,33 @@ public class TileManager : MonoBehaviour
 
         allTiles = new TileScript[height * width];
 
-        TileScript self;
+        TileScript tile;
         char currentChar;
 
         for (int i = 0; i < height; i++)
         {
             for (int j = 0; j < width; j++)
             {
-                self = Instantiate(tilePrefab, new Vector2(originPos + j * tileLength, originPos + i * tileLength), Quaternion.identity, transform).GetComponent<TileScript>();
-                self.name = $"[{j},{i}]";
+                tile = Instantiate(tilePrefab, new Vector2(originPos + j * tileLength, originPos + i * tileLength), Quaternion.identity, transform).GetComponent<TileScript>();
+                tile.name = $"[{j},{i}]";
                 // Row-major storage: tile (j, i) lives at j + width * i.
-                allTiles[j + (width * i)] = self;
+                allTiles[j + (width * i)] = tile;
 
                 currentChar = convertLines[i][j];
 
                 if (currentChar == '0')
                 {
-                    self.Init(true);
+                    tile.Init(true);
                 }    
                 else if (currentChar == '1')
                 {
-                    self.Init(false);
-                    CreateObstacle(self.transform.localPosition);
+                    tile.Init(false);
+                    CreateObstacle(tile.transform.localPosition);
                 }
                 else if (currentChar == '2') //start Point
                 {
-                    self.Init(true);
-                    ballPosTile = self;
+                    tile.Init(true);
+                    ballPosTile = tile;
                 }
             }
         }
@@ -92,10 +92,10 @@ public class TileManager : MonoBehaviour
 
     private void CreateObstacle(Vector2 position)
     {
-        var TrF = Instantiate(prefabCube, transform).transform;
-        listObstacles.Add(TrF.gameObject);
+        var trObstacle = Instantiate(prefabCube, transform).transform;
+        listObstacles.Add(trObstacle.gameObject);
         // Offsets the cube by half of cubeHeight along -z from the tile plane.
-        TrF.localPosition = new Vector3(position.x, position.y, -cubeHeight * 0.5f);
+        trObstacle.localPosition = new Vector3(position.x, position.y, -cubeHeight * 0.5f);
     }
 
 

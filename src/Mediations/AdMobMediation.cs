@@ -256,7 +256,7 @@ namespace Mediations
 			Debug.Log($"[AD] AdMob - OnRewardAdClosed");
 			// Closed is reported first, then the reward result.
 			NotifyRewardVideoClosed();
-			Debug.Log($"[AD] AdMob - OnRewardVideoResult - " + isRewardADFinished.ToString());
+			Debug.Log($"[AD] AdMob - OnRewardVideoResult - " + isRewardADFinished);
 			NotifyRewardVideoResult(isRewardADFinished);
 		}
 
