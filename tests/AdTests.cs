@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Jobs 7, 8 and 12, and job 4's interstitial: the ads and what they pass on.</summary>
+/// <summary>The rewarded and interstitial ads, and what they pass on.</summary>
 public class AdTests
 {
     [Fact]

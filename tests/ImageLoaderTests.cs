@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 13: ImageLoader as a scene would hold it, run for one frame in this process.</summary>
+/// <summary>ImageLoader as a scene would hold it, run for one frame in this process.</summary>
 [Collection("In process")]
 public class ImageLoaderTests
 {

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Jobs 1, 2, 3, 4 and 10: start, swipes, level clear, next level and the tutorial.</summary>
+/// <summary>Start, swipes, level clear, next level and the tutorial.</summary>
 public class PlayTests
 {
     [Fact]

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Jobs 9 and 11: the sound toggle and progress kept across starts.</summary>
+/// <summary>The sound toggle and progress kept across starts.</summary>
 public class SaveTests
 {
     [Fact]

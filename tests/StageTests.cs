@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Jobs 5 and 6: a stage's last block, and the last stage.</summary>
+/// <summary>A stage's last block, and the last stage.</summary>
 public class StageTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 2's painting rule on one tile, run in this process.</summary>
+/// <summary>The painting rule on one tile, run in this process.</summary>
 [Collection("In process")]
 public class TileTests
 {
