@@ -10,10 +10,10 @@ public class ImageLoader : MonoBehaviour
     
     private void Start()
     {
-        LogTextureInfo();
+        MakeImageTiles();
     }
 
-    private void LogTextureInfo()
+    private void MakeImageTiles()
     {
         if (texture == null)
         {
